@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Web;
+using System.Xml;
+
+namespace TeltaLin.common
+{
+    /// <summary>
+    /// 教师注册(INIConfig)
+    /// </summary>
+    public class UserRegConfig
+    {
+        public static List<string> GetInitUserReg(string xmlurl,string Jname)
+        {
+            List<string> l1 = new List<string>();
+            XmlDataDocument xmldoc = new XmlDataDocument();
+            xmldoc.XmlResolver = null;
+            xmldoc.Load(xmlurl);
+            XmlNode userxml = xmldoc;
+            XmlReader userRd = new XmlNodeReader(userxml);
+            while (userRd.Read())
+            {
+                if (userRd.NodeType == XmlNodeType.Element & userRd.Name == Jname)
+                {
+                    if (userRd.MoveToAttribute("name"))
+                    {
+                        l1.Add(userRd.Value);
+                    }
+                }
+            }
+            return l1;
+        }
+    }
+}
