@@ -389,7 +389,7 @@ namespace EvreTix.Common
         public static string KeyChange(string str)
         {
             string url = "/";
-            string[] str2 = new string[]{"明星","","电影","/movie","视频","/movie/rec","音乐","/music","相册","/album","图片","/album"};
+            string[] str2 = new string[]{"明星","","电影","movie","视频","movie/rec","音乐","music","相册","album","图片","album"};
             string content =str;
             // The array holds keyword and path pairs; each replacement runs on the output of the
             // one before. The first keyword's empty path makes its link point to "/".
