@@ -63,11 +63,11 @@ case "${1:-}" in
 test)
     prepare
     mono tests/bin/Tests.exe
-    # 站点启动 (Global.asax) 与示例页
+    # 站点启动 (Global.asax) 与示例页；手写的 UserState cookie 未经签名，按未登录 (0) 显示
     serve on
     page=$(curl -sf --retry 30 --retry-connrefused --retry-delay 1 -b "UserState=UserID=5" http://127.0.0.1:8080/Default.aspx)
     echo "$page"
-    grep -q "currentUser): 5<" <<<"$page" && ! grep -q "0001-01-01" <<<"$page"
+    grep -q "currentUser): 0<" <<<"$page" && ! grep -q "0001-01-01" <<<"$page"
     echo "site start: ok"
     ;;
 start)

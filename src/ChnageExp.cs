@@ -66,8 +66,15 @@ public class ChnageExp
 
         // Returns true only when at least one row matched the username; an unknown username gives
         // false.
-        int result = mysqlcommand.ExecuteNonQuery();
-        mysqlconm.Close();
+        int result;
+        try
+        {
+            result = mysqlcommand.ExecuteNonQuery();
+        }
+        finally
+        {
+            mysqlconm.Close();
+        }
         if (result > 0)
             return true;
         else
@@ -106,8 +113,15 @@ public class ChnageExp
 
         // ExecuteScalar gives null when no row matches, and ObjectToInt32 turns that into 0, so an
         // unknown user and a user with 0 points read the same.
-        int result = ObjectToInt32(mysqlcommand.ExecuteScalar());
-        mysqlconm.Close();
+        int result;
+        try
+        {
+            result = ObjectToInt32(mysqlcommand.ExecuteScalar());
+        }
+        finally
+        {
+            mysqlconm.Close();
+        }
 
         return result;
     }

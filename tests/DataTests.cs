@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using MySql.Data.MySqlClient;
 using Xunit;
 
@@ -42,6 +43,18 @@ public class DataTests
         Assert.True(exp.ChnageDzExp("测试会员", 42));
         Assert.Equal(42, exp.GetUsercredits("测试会员"));
         Assert.False(exp.ChnageDzExp("无此会员", 42));
+        Assert.Equal(0, exp.GetUsercredits("无此会员"));
+    }
+
+    [Fact]
+    public void AFailedQueryLeavesTheConnectionClosed()
+    {
+        ChnageExp exp = new ChnageExp();
+        FieldInfo tablepre = typeof(ChnageExp).GetField("tablepre", BindingFlags.NonPublic | BindingFlags.Instance);
+        tablepre.SetValue(exp, "nosuch_");
+        Assert.Throws<MySqlException>(() => exp.ChnageDzExp("测试会员", 1));
+        Assert.Throws<MySqlException>(() => exp.GetUsercredits("测试会员"));
+        tablepre.SetValue(exp, ConfigurationManager.AppSettings["tablepre"]);
         Assert.Equal(0, exp.GetUsercredits("无此会员"));
     }
 

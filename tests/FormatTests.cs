@@ -35,7 +35,7 @@ public class FormatTests
         Assert.Equal("&quot;&lt;b&gt;", Format.TextToDataBase("'<b>"));
         Assert.Equal("’%-;\"<", Format.DataBaseToText("[$yinghao][$beifenhao][$henxian][$fenhao]'&lt;"));
         Assert.Equal("&#x61;&#x3f;", Format.StrToASCII("a中"));
-        Assert.Equal(Format.StrToASCII("a中"), Format.ASCIIToString("a中"));
+        Assert.Equal("a?", Format.ASCIIToString(Format.StrToASCII("a中")));
         Assert.Equal("<a href='/movie' target='_blank'>电影</a>", Format.KeyChange("电影"));
         Assert.Equal("ab中...", Format.CutString("ab中文", 5, "..."));
         Assert.Equal("ab中文", Format.CutString("ab中文", 6, "..."));
@@ -117,6 +117,8 @@ public class FormatTests
         Assert.True(Format.IpValidate(Format.DomainToIp("localhost")));
         Assert.False(Format.IpValidate(Format.DomainToIp("no-such-host.invalid")));
         Assert.False(Format.IpValidate("1.2.3"));
+        Assert.False(Format.IpValidate("999.1.1.1"));
+        Assert.False(Format.IpValidate("ip 1.2.3.4 ok"));
     }
 
     [Fact]

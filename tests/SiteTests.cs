@@ -23,15 +23,19 @@ public class SiteTests
     }
 
     [Fact]
-    public void CurrentUserComesFromTheUserStateCookie()
+    public void CurrentUserComesFromTheSignedUserStateCookie()
     {
         Context("");
         BasePage page = new BasePage();
         Assert.Equal(0, page.currentUser);
-        HttpCookie cookie = new HttpCookie("UserState");
-        cookie["UserID"] = "5";
-        HttpContext.Current.Request.Cookies.Add(cookie);
+        page.currentUser = 5;
+        string signed = HttpContext.Current.Response.Cookies["UserState"].Value;
+        Context("");
+        HttpContext.Current.Request.Cookies.Add(new HttpCookie("UserState", signed));
         Assert.Equal(5, page.currentUser);
+        Context("");
+        HttpContext.Current.Request.Cookies.Add(new HttpCookie("UserState", "UserID=5"));
+        Assert.Equal(0, page.currentUser);
     }
 
     [Fact]

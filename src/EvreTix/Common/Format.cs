@@ -223,17 +223,9 @@ namespace EvreTix.Common
 
         public static string ASCIIToString(string str)
         {
-            string rst = "";
-            string[] ic = "0,1,2,3,4,5,6,7,8,9,a,b,c,d,e,f".Split(',');
-            // The output is the same as StrToASCII.
-            byte[] ebytes = Encoding.ASCII.GetBytes(str);
-
-            for (int i = 0; i < ebytes.Length; i++)
-            {
-
-                rst += "&#x" + ic[ebytes[i] / 16] + ic[ebytes[i] % 16] + ";";
-            }
-            return rst;
+            // The reverse of StrToASCII: each "&#xhh;" becomes its character again, e.g.
+            // "&#x61;&#x62;" gives "ab".
+            return Regex.Replace(str, "&#x([0-9a-fA-F]{2});", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
         }
 
         public static string MD5(string str)
@@ -246,6 +238,7 @@ namespace EvreTix.Common
             // Encoding.Default is the server's ANSI code page, so non-ASCII input can hash
             // differently on servers set up differently.
             byte[] pass = md5.ComputeHash(pwd);
+            md5.Clear();
             string s = "";
             // 通过使用循环，将字节类型的数组转换为字符串，此字符串是常规字符格式化所得 
             for (int i = 0; i < pass.Length; i++)
@@ -313,6 +306,11 @@ namespace EvreTix.Common
             catch (System.Net.Mail.SmtpException)
             {
                 return false;
+            }
+            finally
+            {
+                mail.Dispose();
+                client.Dispose();
             }
         }
         #endregion
@@ -456,13 +454,11 @@ namespace EvreTix.Common
             {
                 System.Net.IPHostEntry host = System.Net.Dns.GetHostEntry(str);
                 System.Net.IPAddress[] host2 = host.AddressList;
-                // Returns only the first resolved address; on failure it returns the exception
-                // message instead of an address.
+                // Returns only the first resolved address; on failure it returns "".
                 IP = host2[0].ToString();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-               IP= ex.Message; 
             }
             return IP;
         }
@@ -474,7 +470,7 @@ namespace EvreTix.Common
         /// <returns>是否为Ip地址判断</returns>
         public static bool IpValidate(string ip)
         {
-            Match ss = System.Text.RegularExpressions.Regex.Match(ip, @"(\d{1,3}\.){3}\d{1,3}");
+            Match ss = System.Text.RegularExpressions.Regex.Match(ip, @"^((25[0-5]|2[0-4]\d|1?\d?\d)\.){3}(25[0-5]|2[0-4]\d|1?\d?\d)$");
             if (ss.Success)
                 return true;
             return false;
