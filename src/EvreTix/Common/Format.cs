@@ -254,9 +254,7 @@ namespace EvreTix.Common
         public static string MakeRandom()
         {
             // Gives 32 hex characters taken from a new GUID.
-            string randow = MD5(Convert.ToString(System.Guid.NewGuid()));
-
-            return randow;
+            return MD5(Convert.ToString(System.Guid.NewGuid()));
 
         }
 
@@ -356,8 +354,7 @@ namespace EvreTix.Common
         /// <returns>键值</returns>   
         public static string GetCookie(string CookieName)
         {   
-            HttpCookie getCookie = new HttpCookie(CookieName);   
-            getCookie = HttpContext.Current.Request.Cookies[CookieName];   
+            HttpCookie getCookie = HttpContext.Current.Request.Cookies[CookieName];   
             if (getCookie != null)   
             {   
                 return HttpUtility.UrlDecode(getCookie.Value);   
@@ -387,19 +384,19 @@ namespace EvreTix.Common
         public static string KeyChange(string str)
         {
             string url = "/";
-            string[] str2 = new string[]{"明星","","电影","movie","视频","movie/rec","音乐","music","相册","album","图片","album"};
+            string[] keywords = new string[]{"明星","","电影","movie","视频","movie/rec","音乐","music","相册","album","图片","album"};
             string content =str;
             // The array holds keyword and path pairs; each replacement runs on the output of the
             // one before. The first keyword's empty path makes its link point to "/".
-            for(int i=0;i<str2.Length;i+=2)
+            for(int i=0;i<keywords.Length;i+=2)
             {
-                content= content.Replace(str2[i], "<a href='"+ url + str2[i + 1]+ "' target='_blank'>" + str2[i] + "</a>");
+                content= content.Replace(keywords[i], "<a href='"+ url + keywords[i + 1]+ "' target='_blank'>" + keywords[i] + "</a>");
             }
             return content;
         }
         #endregion
 
-        #region 字符创截断处理
+        #region 字符串截断处理
         /// <summary>
         /// 截取字符串长度为length的串,汉字长度为2,英文长度为1，
         /// 将截断的字符以endstr代替
@@ -412,10 +409,8 @@ namespace EvreTix.Common
         {
             int l = 0;
             int k = 0;
-            char c;
-            foreach( char ch in str)
+            foreach( char c in str)
             {
-                c=ch;
                 // Characters above 127 count 2 and others count 1; e.g. "ab中文" with length 5 gives
                 // "ab中" plus endstr.
                 if (c > 127)
@@ -453,9 +448,8 @@ namespace EvreTix.Common
             try
             {
                 System.Net.IPHostEntry host = System.Net.Dns.GetHostEntry(str);
-                System.Net.IPAddress[] host2 = host.AddressList;
                 // Returns only the first resolved address; on failure it returns "".
-                IP = host2[0].ToString();
+                IP = host.AddressList[0].ToString();
             }
             catch (Exception)
             {
@@ -491,8 +485,7 @@ namespace EvreTix.Common
             byte[] utf = Encoding.GetEncoding(From).GetBytes(str); //获得转换前的数据字节流
             utf = Encoding.Convert(Encoding.GetEncoding(From), Encoding.GetEncoding(To), utf);
              //输出转换后的字符串
-            string str1 = Encoding.GetEncoding(To).GetString(utf);//返回转换后的字符
-            return str1;
+            return Encoding.GetEncoding(To).GetString(utf);//返回转换后的字符
         }
         #endregion
 
