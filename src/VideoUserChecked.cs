@@ -35,8 +35,7 @@ public static class VideoUserChecked
         }
         if (Installed == false)
         {
-            string selstr = WebConfigurationManager.AppSettings["Installed"].ToLower();
-            Installed = Convert.ToBoolean(selstr);
+            Installed = Convert.ToBoolean(WebConfigurationManager.AppSettings["Installed"].ToLower());
         }
     }
 

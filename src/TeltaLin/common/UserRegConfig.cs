@@ -11,23 +11,22 @@ namespace TeltaLin.common
     {
         public static List<string> GetInitUserReg(string xmlurl,string Jname)
         {
-            List<string> l1 = new List<string>();
+            List<string> names = new List<string>();
             XmlDataDocument xmldoc = new XmlDataDocument();
             xmldoc.XmlResolver = null;
             xmldoc.Load(xmlurl);
-            XmlNode userxml = xmldoc;
-            XmlReader userRd = new XmlNodeReader(userxml);
+            XmlReader userRd = new XmlNodeReader(xmldoc);
             while (userRd.Read())
             {
                 if (userRd.NodeType == XmlNodeType.Element & userRd.Name == Jname)
                 {
                     if (userRd.MoveToAttribute("name"))
                     {
-                        l1.Add(userRd.Value);
+                        names.Add(userRd.Value);
                     }
                 }
             }
-            return l1;
+            return names;
         }
     }
 }
