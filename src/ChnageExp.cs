@@ -17,10 +17,10 @@ public class ChnageExp
 	/// </summary>
 	public ChnageExp()
 	{
-        mysqlconm = new MySql.Data.MySqlClient.MySqlConnection("Server=" + DZSource + ";UserID=" + DZUser + ";Password=" + DZPassword + ";Port=" + DZPort + ";DataBase=" + DZCatalog + ";charset=utf8;");
+        mysqlconn = new MySql.Data.MySqlClient.MySqlConnection("Server=" + DZSource + ";UserID=" + DZUser + ";Password=" + DZPassword + ";Port=" + DZPort + ";DataBase=" + DZCatalog + ";charset=utf8;");
 	}
 
-    MySql.Data.MySqlClient.MySqlConnection mysqlconm;
+    MySql.Data.MySqlClient.MySqlConnection mysqlconn;
    
     string DZSource = System.Configuration.ConfigurationManager.AppSettings["DZSource"];
     string DZCatalog = System.Configuration.ConfigurationManager.AppSettings["DZCatalog"];
@@ -38,12 +38,12 @@ public class ChnageExp
     {
 
         // Both methods share this one connection, so calls on the same instance must not overlap.
-        mysqlconm.Open();
+        mysqlconn.Open();
        
        
         MySql.Data.MySqlClient.MySqlCommand mysqlcommand = new MySql.Data.MySqlClient.MySqlCommand();
 
-        mysqlcommand.Connection = this.mysqlconm;
+        mysqlcommand.Connection = this.mysqlconn;
 
         // Only values can be bound as parameters, so the table prefix is concatenated into the SQL
         // text; values go through ?credits and ?username.
@@ -73,7 +73,7 @@ public class ChnageExp
         }
         finally
         {
-            mysqlconm.Close();
+            mysqlconn.Close();
         }
         if (result > 0)
             return true;
@@ -90,11 +90,11 @@ public class ChnageExp
     /// <returns></returns>
     public int GetUsercredits(string username)
     {
-        mysqlconm.Open();
+        mysqlconn.Open();
        
         MySql.Data.MySqlClient.MySqlCommand mysqlcommand = new MySql.Data.MySqlClient.MySqlCommand();
 
-        mysqlcommand.Connection = this.mysqlconm;
+        mysqlcommand.Connection = this.mysqlconn;
 
         mysqlcommand.CommandText = "select extcredits2 from " + tablepre + "members where username=?username";
         MySql.Data.MySqlClient.MySqlParameter[] parameters = {
@@ -120,7 +120,7 @@ public class ChnageExp
         }
         finally
         {
-            mysqlconm.Close();
+            mysqlconn.Close();
         }
 
         return result;
